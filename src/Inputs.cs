@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Creates one shared PlayerInput and exposes it statically. Other scripts subscribe in Start, so
+/// this Awake has to run first.
+/// </summary>
+public class Inputs : MonoBehaviour
+{
+    private PlayerInput playerInput;
+    
+    public static PlayerInput PlayerInput { get; private set; }
+
+    void Awake()
+    {
+        playerInput = new PlayerInput();
+        
+        // Enabled here, so the actions fire without any other setup.
+        playerInput.Enable();
+        
+        PlayerInput = playerInput;
+    }
+    
+}
