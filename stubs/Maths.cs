@@ -69,7 +69,12 @@ namespace UnityEngine
         /// <summary>The rotation whose z axis looks along forward and whose y axis is as near up as can be.</summary>
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
         {
-            Vector3 f = forward.normalized, r = Vector3.Cross(up, f).normalized, u = Vector3.Cross(f, r);
+            Vector3 f = forward.normalized, r = Vector3.Cross(up, f);
+            // An up along the forward leaves no plane: the world's up, then its right, stands in.
+            if (r.magnitude < 1e-5f) r = Vector3.Cross(Vector3.up, f);
+            if (r.magnitude < 1e-5f) r = Vector3.right;
+            r = r.normalized;
+            var u = Vector3.Cross(f, r);
             float trace = r.x + u.y + f.z;
             if (trace > 0)
             {

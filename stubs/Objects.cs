@@ -45,6 +45,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
+        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
+
         public static GameObject FindGameObjectWithTag(string tag) =>
             Engine.Objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
     }
