@@ -12,7 +12,8 @@ using Xunit;
 /// <summary>Each job played through the scenes as Host/ lays them out, with its commands.</summary>
 public class GameTests
 {
-    private static void Do(params string[] commands)
+    /// <summary>Plays commands as the host does; each must be understood.</summary>
+    internal static void Do(params string[] commands)
     {
         foreach (var command in commands) Assert.NotEqual(Game.Commands, Game.Do(command));
     }

@@ -1,15 +1,11 @@
 using UnityEngine;
 using Xunit;
+using static GameTests;
 
 /// <summary>The rules the jobs rest on, grouped.</summary>
 public class RuleTests
 {
-    private static void Do(params string[] commands)
-    {
-        foreach (var command in commands) Assert.NotEqual(Game.Commands, Game.Do(command));
-    }
-
-    private static float Yaw(Transform t) => Mathf.Clamp(System.MathF.Atan2(t.forward.x, t.forward.z) * 180 / System.MathF.PI, -180, 180);
+    private static float Yaw(Transform t) => System.MathF.Atan2(t.forward.x, t.forward.z) * 180 / System.MathF.PI;
 
     private static float Pitch(Transform t) => -System.MathF.Asin(t.forward.y) * 180 / System.MathF.PI;
 
