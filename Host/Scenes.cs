@@ -105,14 +105,13 @@ public static class Scenes
         Game.Clicks["Dialogue"] = (box, manager.NextParagraph);
     }
 
-    /// <summary>The player, tagged Player, with its box on an untagged child.</summary>
+    /// <summary>The player, tagged Player, with its box.</summary>
     private static GameObject Player()
     {
         var player = Make("Player", new Vector3(0, 1, 0));
         player.tag = "Player";
         player.AddComponent<Rigidbody>();
-        Box(Make("Player Body", parent: player), new Vector3(0.15f, 2, 0.15f));
-        return player;
+        return Box(player, new Vector3(0.15f, 2, 0.15f));
     }
 
     /// <summary>What chapters one to four share; returns the music.</summary>

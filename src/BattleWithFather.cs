@@ -46,7 +46,7 @@ public class BattleWithFather : MonoBehaviour
         {
             Vector3 backwardDirection = -orientation.forward;
             
-            rb.AddForce(backwardDirection * backwardSpeed, ForceMode.Force);
+            rb.AddForce(backwardDirection * backwardSpeed, ForceMode.Impulse);
         }
     }
 }

@@ -35,8 +35,8 @@ public class ObjectInteraction : MonoBehaviour
         if(objectAction == null)
             return;
         
-        // Responds only to colliders that are not tagged Player.
-        if (!other.CompareTag(PLAYERTAG))
+        // Responds only to colliders tagged Player.
+        if (other.CompareTag(PLAYERTAG))
         {
             // While interaction is globally disabled, entering and leaving do not change the
             // prompt or the flag.
@@ -52,7 +52,7 @@ public class ObjectInteraction : MonoBehaviour
     {
         if (objectAction == null) return;
         
-        if (!other.CompareTag(PLAYERTAG))
+        if (other.CompareTag(PLAYERTAG))
         {
             if(!CanInteract) return;
             

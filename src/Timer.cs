@@ -13,6 +13,7 @@ public class Timer : MonoBehaviour
 
     [SerializeField] private Image timerImage;
 
+    private Coroutine startTimerCoroutine;
     private Coroutine timerCoroutine;
     private float timeLeft;
 
@@ -30,7 +31,7 @@ public class Timer : MonoBehaviour
 
     private void StartTimer(float time)
     {
-        StartCoroutine(StartTimerCoroutine(time));
+        startTimerCoroutine = StartCoroutine(StartTimerCoroutine(time));
     }
 
     private IEnumerator StartTimerCoroutine(float time)
@@ -47,10 +48,14 @@ public class Timer : MonoBehaviour
 
     private void EndTimer()
     {
+        if (startTimerCoroutine != null)
+        {
+            // Stopped too, so a timer ended during its fade-in never starts the countdown.
+            StopCoroutine(startTimerCoroutine);
+        }
+
         if (timerCoroutine != null)
         {
-            // The fade-in may still run and reenable the image, since only the countdown coroutine
-            // is stopped.
             StopCoroutine(timerCoroutine);
         }
 

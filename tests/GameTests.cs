@@ -202,13 +202,13 @@ public class GameTests
         Do("wait 0.5");
         float speed = body.linearVelocity.z;
         Assert.True(speed > 2);
-        // The push back acts on the step after the key goes down: two steps gain 0.2 less 0.04.
+        // The push back is an impulse on the frame the key goes down: two frames gain 0.2 less 2.
         Do("press S", "wait 0.02");
-        Assert.InRange(body.linearVelocity.z - speed, 0.15f, 0.17f);
+        Assert.InRange(body.linearVelocity.z - speed, -1.85f, -1.75f);
         Do("wait 2.5");
         Assert.Equal(1, Get<Image>("Fade").color.a);
         Assert.Equal(6, Engine.SceneIndex);
-        Do("wait 2");
+        Do("wait 2.5");
         Assert.Equal(5, Engine.SceneIndex);
         Assert.True(music.volume < 1);
     }
@@ -278,6 +278,13 @@ public class GameTests
         Timer.OnEndTimer();
         float fill = image.fillAmount;
         Do("wait 3");
+        Assert.False(image.enabled);
+        Assert.Equal(fill, image.fillAmount);
+
+        // Ended during its fade-in, the countdown never starts.
+        Do("menu Timer Start Timer", "wait 1");
+        Timer.OnEndTimer();
+        Do("wait 2.5");
         Assert.False(image.enabled);
         Assert.Equal(fill, image.fillAmount);
     }

@@ -10,7 +10,7 @@ public class RuleTests
     private static float Pitch(Transform t) => -System.MathF.Asin(t.forward.y) * 180 / System.MathF.PI;
 
     [Fact]
-    public void InteractionPromptShowsOnlyWhileAnUntaggedColliderIsInside()
+    public void InteractionPromptShowsOnlyWhileThePlayerIsInside()
     {
         Game.Start(4);
         Do("hold W 0.8");
@@ -20,7 +20,8 @@ public class RuleTests
         Assert.Equal(4, Engine.SceneIndex);
 
         Game.Start(4);
-        Game.Find("Player Body").tag = "Player";
+        Do("wait 0.02");
+        Game.Find("Player").tag = "Untagged";
         Do("hold W 0.8", "press E", "wait 1.1");
         Assert.False(Game.Find("Wardrobe Prompt").activeSelf);
         Assert.Equal(4, Engine.SceneIndex);
