@@ -7,9 +7,14 @@ public class FatherAction : MonoBehaviour
 {
     [SerializeField] private VolumeFader volumeFader;
 
+    private bool isTriggered;
 
     private void OnTriggerEnter(Collider other)
     {
+        // The sequence runs once, whichever colliders enter after the first.
+        if (isTriggered) return;
+        isTriggered = true;
+
         BlackScreen();
     }
 

@@ -60,6 +60,6 @@ public class FatherBattleOrientation : MonoBehaviour
     private void ApplyCameraRotation()
     {
         // Apply rotation to the camera
-        transform.rotation = Quaternion.Euler(rotationX, rotationY, orientation.rotation.z);
+        transform.rotation = Quaternion.Euler(rotationX, rotationY, orientation.eulerAngles.z);
     }
 }

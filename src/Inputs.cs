@@ -19,5 +19,11 @@ public class Inputs : MonoBehaviour
         
         PlayerInput = playerInput;
     }
+
+    void OnDestroy()
+    {
+        // The next scene's Inputs makes its own, so this one's handlers must stop hearing the keys.
+        playerInput.Disable();
+    }
     
 }

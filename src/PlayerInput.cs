@@ -12,6 +12,11 @@ public class PlayerInput
         Player.Interact.Enable();
     }
 
+    public void Disable()
+    {
+        Player.Interact.Disable();
+    }
+
     public class PlayerActions
     {
         public InputAction Interact { get; } = new InputAction("Interact", binding: "<Keyboard>/e");

@@ -113,6 +113,8 @@ namespace UnityEngine
                 if (!enabledActions.Contains(this)) enabledActions.Add(this);
             }
 
+            public void Disable() => enabledActions.Remove(this);
+
             public string GetBindingDisplayString() => key.ToString();
 
             /// <summary>Each enabled action bound to a key that went down is performed; what a callback throws is logged.</summary>

@@ -80,6 +80,21 @@ namespace UnityEngine
         public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 right => rotation * Vector3.right;
+
+        /// <summary>The rotation as angles in degrees from 0 to 360, taken apart in Quaternion.Euler's order: z, then x, then y.</summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                var q = rotation;
+                float x = MathF.Asin(Mathf.Clamp(2 * (q.w * q.x - q.y * q.z), -1, 1));
+                float y = MathF.Atan2(2 * (q.x * q.z + q.w * q.y), 1 - 2 * (q.x * q.x + q.y * q.y));
+                float z = MathF.Atan2(2 * (q.x * q.y + q.w * q.z), 1 - 2 * (q.x * q.x + q.z * q.z));
+                return new Vector3(Degrees(x), Degrees(y), Degrees(z));
+            }
+        }
+
+        private static float Degrees(float radians) => (radians * 180 / MathF.PI + 360) % 360;
     }
 
     public class Behaviour : Component
