@@ -27,31 +27,31 @@ public class Final : MonoBehaviour
     private void Awake()
     {
         // Starts in Awake, so the fade-out begins before the first frame.
-        StartCoroutine(HUH());
+        StartCoroutine(OpeningCoroutine());
     }
 
-    private IEnumerator HUH()
+    private IEnumerator OpeningCoroutine()
     {
         yield return Fading.OnFadeOut?.Invoke();
         DialogueManager.OnShowDialogueText?.Invoke(father1);
     }
 
-    private void DialogueEnded(DialogueTextSO sO)
+    private void DialogueEnded(DialogueTextSO endedDialogue)
     {
-        if (sO == father1)
+        if (endedDialogue == father1)
         {
             StartCoroutine(Father());
         }
-        else if (sO == father2)
+        else if (endedDialogue == father2)
         {
             // Stops the father1 coroutine before queuing the last dialogue, so nothing from it can
             // fire later.
             StopAllCoroutines();
-            StartCoroutine(LAST());
+            StartCoroutine(EndDialogueCoroutine());
         }
-        else if(sO == end)
+        else if(endedDialogue == end)
         {
-            // Also cancels a pending LAST before END appears.
+            // Also cancels a pending EndDialogueCoroutine before END appears.
             StopAllCoroutines();
             END.SetActive(true);
         }
@@ -63,7 +63,7 @@ public class Final : MonoBehaviour
         DialogueManager.OnShowDialogueText?.Invoke(father2);
     }
     
-    private IEnumerator LAST()
+    private IEnumerator EndDialogueCoroutine()
     {
         yield return new WaitForSeconds(.5f);
         DialogueManager.OnShowDialogueText?.Invoke(end);
