@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenuAttribute(fileName = "WardrobeInteractionSO", menuName = "JUMP/Wardorbe")]
+[CreateAssetMenu(fileName = "WardrobeInteractionSO", menuName = "JUMP/Wardorbe")]
 public class WardrobeInteractionSO : ObjectActionSO
 {
     /// <summary>
